@@ -1,0 +1,11 @@
+/**
+ * Orientation of a GUI element.
+ */
+public enum KGFOrientation
+{
+	/// <summary>
+	/// Layout direction.
+	/// </summary>
+	Horizontal = 0,
+	Vertical = 1,
+}

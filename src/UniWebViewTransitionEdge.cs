@@ -1,0 +1,11 @@
+/// <summary>
+/// Edge a web view slides from. None means no sliding.
+/// </summary>
+public enum UniWebViewTransitionEdge
+{
+	None = 0,
+	Top = 1,
+	Left = 2,
+	Bottom = 3,
+	Right = 4,
+}
