@@ -24,8 +24,9 @@ class CUploadFile
     private int m_Type = 0;
     private int m_Rate = 0;
 
-    private string m_Address = "app.upload.example";
-    private int m_Port = 8600;
+    // The settings UPLOAD_ADDRESS and UPLOAD_PORT point the upload at another server.
+    private string m_Address = Environment.GetEnvironmentVariable("UPLOAD_ADDRESS") ?? "app.upload.example";
+    private int m_Port = int.Parse(Environment.GetEnvironmentVariable("UPLOAD_PORT") ?? "8600");
 
     private string m_URL;
 
@@ -122,13 +123,15 @@ class CUploadFile
                 int length = 0;
                 while (true)
                 {
+                    // Stopped: the server still expects the rest of the file and sends no reply.
                     if (this.m_isStop != 0)
                     {
-                        break;
+                        this.m_Client.Close();
+                        throw new OperationCanceledException();
                     }
        
                     length = fs.Read(data, 0, data.Length);
-                    // The loop ends at end of file or when Stop is called.
+                    // The loop ends at end of file.
                     if (length <= 0)
                     {
                         break;

@@ -21,7 +21,7 @@ public class ExportView : MonoBehaviour
     private ExportEndCallBackFunc m_Callback;
     private int m_CurrentIndex;
 
-    private CUploadFile m_UploadFile = new CUploadFile();
+    private CUploadFile m_UploadFile = null;
     private System.UIntPtr m_CurrentPtr = System.UIntPtr.Zero;
     private string m_GoURL = string.Empty;
 
@@ -207,8 +207,7 @@ public class ExportView : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides the view and reports a cancel only while an export task is live; during an upload it
-    /// just stops the upload and the view stays open.
+    /// Stops the export task or the upload that is running, hides the view and reports a cancel.
     /// </summary>
     void OnCancel()
     {
@@ -216,21 +215,21 @@ public class ExportView : MonoBehaviour
         {
             CamAPI.DestroyExportTask(m_CurrentPtr);
             m_CurrentPtr = System.UIntPtr.Zero;
-            m_List.Clear();
-            m_CurrentIndex = 0;
-
-            this.gameObject.SetActive(false);
-
-            if (m_Callback != null)
-            {
-                m_Callback(true);
-            }
         }
         if (m_UploadFile != null)
         {
              m_UploadFile.Stop();
              m_UploadFile = null;
                 
+        }
+        m_List.Clear();
+        m_CurrentIndex = 0;
+
+        this.gameObject.SetActive(false);
+
+        if (m_Callback != null)
+        {
+            m_Callback(true);
         }
 
     }
