@@ -28,7 +28,7 @@ public abstract class AppTest : IDisposable
         Console.SetOut(Log);
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         Directory.Delete(CameraFolder, true);
     }
