@@ -10,6 +10,13 @@ Console.Write(Host.Screen());
 string line;
 while (!Application.isQuitting && (line = Console.ReadLine()) != null)
 {
-    Host.Command(line);
+    try
+    {
+        Host.Command(line);
+    }
+    catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+    {
+        Console.WriteLine("commands: NUMBER, back, drag DX DY, pinch D, tilt X Y Z, wait N");
+    }
     Console.Write(Host.Screen());
 }

@@ -79,13 +79,7 @@ public class PhotoView : VideoView
     /// </summary>
     public void OnSharing()
     {
-        List<SmallAlbumData> m_List = new List<SmallAlbumData>();
-        SmallAlbumData data = new SmallAlbumData();
-        data.IsLocal = true;
-        data.ID = PhotoID;
-        data.Type = 1;
-        m_List.Add(data);
-
-        Main.gMain.m_ExportView.Show(m_List, null);
+        SmallAlbumData data = new SmallAlbumData { ID = PhotoID, IsLocal = true, Type = 1 };
+        Main.gMain.m_ExportView.Show(new List<SmallAlbumData> { data }, null);
     }
 }
