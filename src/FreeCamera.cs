@@ -86,9 +86,6 @@ public class FreeCamera : MonoBehaviour
                 //比较差异，如果02有一个点不动，恒set到原始点
                 if (NewTouch2.phase == TouchPhase.Began)
                 {
-                    // Old positions are set only when the second finger begins, so the offset is
-                    // measured from the pinch start and applied again every frame the spread is
-                    // held.
                     oldTouch2 = NewTouch2;
                     oldTouch1 = NewTouch1;
                     return;
@@ -120,6 +117,10 @@ public class FreeCamera : MonoBehaviour
                     fieldOfView = 80;
                 }
                 this.GetComponent<Camera>().fieldOfView = fieldOfView;
+
+                // The next frame measures from these positions.
+                oldTouch1 = NewTouch1;
+                oldTouch2 = NewTouch2;
             }
         }
         else if(ViewMode == 1)
@@ -190,6 +191,10 @@ public class FreeCamera : MonoBehaviour
                     fieldOfView = 150;
                 }
                 this.GetComponent<Camera>().fieldOfView = fieldOfView;
+
+                // The next frame measures from these positions.
+                oldTouch1 = NewTouch1;
+                oldTouch2 = NewTouch2;
             }
         }
 

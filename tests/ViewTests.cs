@@ -70,6 +70,8 @@ public class ViewTests : AppTest
 
         Host.Command("pinch -100");
         Assert.Equal(140.5f, camera.fieldOfView);
+        HoldPinch(-100);
+        Assert.Equal(140.5f, camera.fieldOfView);
         Host.Command("pinch 40000");
         Assert.Equal(80f, camera.fieldOfView);
         Host.Command("drag 100 0");
@@ -79,6 +81,9 @@ public class ViewTests : AppTest
         Assert.Equal((0, 80f), (freeCamera.ViewMode, camera.fieldOfView));
         Host.Command("pinch 40000");
         Assert.Equal(60f, camera.fieldOfView);
+        Host.Command("pinch -100");
+        HoldPinch(-100);
+        Assert.Equal(60.5f, camera.fieldOfView);
         Quaternion before = freeCamera.transform.rotation;
         Host.Command("drag 100 0");
         Assert.NotEqual(before, freeCamera.transform.rotation);
@@ -106,5 +111,13 @@ public class ViewTests : AppTest
         Tap(view.Effects[1]);
         Assert.Equal(new Vector4(1.25f, 1.0f, 0.8f, 1.0f), main.EffectColor);
         Assert.False(view.EffectRoot.activeSelf);
+    }
+
+    // Two fingers held still where the example's pinch of that spread left them.
+    static void HoldPinch(float spread)
+    {
+        Input.touches = new[] { new Touch { phase = TouchPhase.Stationary, position = new Vector2(400, 500) }, new Touch { phase = TouchPhase.Stationary, position = new Vector2(600 + spread, 500) } };
+        Frames(2);
+        Input.touches = new Touch[0];
     }
 }
