@@ -149,7 +149,7 @@ class CUploadFile
 
 
                 // The reply is read as ASCII up to the received length and kept as the link.
-                length = this.m_Client.Receive(data);
+                length = this.m_Client.Receive(data, data.Length - 1, SocketFlags.None);
                 data[length] = 0;
                 string ResultString = (Encoding.ASCII.GetString(data, 0, length));
 
@@ -166,6 +166,13 @@ class CUploadFile
         {
             this.m_State = -1;
           
+        }
+        finally
+        {
+            if (this.m_Client != null)
+            {
+                this.m_Client.Close();
+            }
         }
 
     }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -98,6 +99,12 @@ public class ShareTests : AppTest
         Assert.True(Shows(main.m_AlbumView));
     }
 
+    // The open sockets of this process: the server's listener, and the upload's connection while it lasts.
+    static int Sockets()
+    {
+        return Directory.GetFiles("/proc/self/fd").Count(fd => new FileInfo(fd).LinkTarget?.StartsWith("socket:") == true);
+    }
+
     void ShowPhoto()
     {
         Directory.CreateDirectory(Phone + "Photo");
@@ -126,8 +133,10 @@ public class ShareTests : AppTest
     public void SharedPhotoIsCopiedToTheGalleryUploadedAndItsLinkOpens()
     {
         ShowPhoto();
+        int sockets = Sockets();
         Tap(main.m_PhotoView.SharingButton);
         FramesUntil(() => Shows(main.m_ExportView.OKButton));
+        FramesUntil(() => Sockets() == sockets);
         byte[] pano = File.ReadAllBytes(Phone + "Photo/" + ID + "/pano.jpg");
         Assert.Equal(pano, File.ReadAllBytes(GalleryName(".jpg")));
         Assert.Equal(pano, File.ReadAllBytes(m_Uploads + "/" + ID + ".jpg"));
