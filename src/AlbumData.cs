@@ -28,6 +28,15 @@ public class AlbumData : MonoBehaviour
       
         mDownloadButton.onClick.AddListener(OnClickDownloadButton);
     }
+
+    // The loaded thumbnail goes with its row when the album is rebuilt.
+    void OnDestroy()
+    {
+        if (mSmTexture != null)
+        {
+            Destroy(mSmTexture);
+        }
+    }
    
     /// <summary>
     /// Treats d as seconds since 1970-01-01 and returns local time, so an ID of 86400 shows as one

@@ -38,6 +38,7 @@ public class PhotoView : VideoView
         byte[] pano = new byte[outWidth * outHeight * 3];
         CamAPI.MapPhoto((int)(Main.CamData[0] * 0.24f), (int)(Main.CamData[1] * 0.24f), (int)(Main.CamData[2] * 0.24f), (int)(Main.CamData[3] * 0.24f),
             photo.width, photo.height, outWidth, outHeight, photo.GetRawTextureData(), pano);
+        Destroy(photo);
 
         int smWidth = outWidth / smScale;
         int smHeight = outHeight / smScale;
@@ -59,7 +60,13 @@ public class PhotoView : VideoView
         Directory.CreateDirectory(path);
         File.WriteAllBytes(path + "/pano.jpg", panoTexture.EncodeToJPG());
         File.WriteAllBytes(path + "/smpano.jpg", smTexture.EncodeToJPG());
+        Destroy(smTexture);
 
+        // The previous photo's panorama is released.
+        if (VideoImage.texture != null)
+        {
+            Destroy(VideoImage.texture);
+        }
         VideoImage.texture = panoTexture;
     }
 

@@ -145,6 +145,9 @@ public class VideoView : ViewInterface
 		{
 			if (YUVData.Y.width != FrameWidth || YUVData.Y.height != FrameHeight)
 			{
+				Destroy(YUVData.Y);
+				Destroy(YUVData.U);
+				Destroy(YUVData.V);
 				YUVData.Y = null;
 				YUVData.U = null;
 				YUVData.V = null;
@@ -180,12 +183,13 @@ public class VideoView : ViewInterface
 	//创建球形的纹理
 	private void CreateSphere()
 	{
-		// The old sphere is destroyed and a fresh material is created for it, so the new mesh
-		// binds the textures that were just reallocated.
+		// The old sphere and its material are destroyed and a fresh material is created, so the
+		// new mesh binds the textures that were just reallocated.
 		if (Sphere != null)
 		{
 			GameObject.Destroy(Sphere);
 			Sphere = null;
+			Destroy(MainMat);
 		}
 		
 		Sphere = new GameObject("Sphere");

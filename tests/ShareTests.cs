@@ -126,7 +126,10 @@ public class ShareTests : AppTest
 
         Tap(main.m_PhotoView.BackButton);
         Assert.True(Shows(main.m_AlbumView) && !Shows(main.m_PhotoView));
-        Assert.Equal(240, Row(ID).Image.texture.width);
+        UnityEngine.Texture thumbnail = Row(ID).Image.texture;
+        Assert.Equal(240, thumbnail.width);
+        Tap(main.m_AlbumView.m_CameraButton);
+        Assert.True(thumbnail == null);
     }
 
     [Fact]
