@@ -159,8 +159,7 @@ public class ExportView : MonoBehaviour
         {
             string desFileName = "/storage/emulated/0/DCIM/Camera/" + fileTime.ToString("yyyyMMdd_HHmmss") + ".mp4";
 
-            // Created before the native task writes here; the panorama copy assumes the folder
-            // already exists.
+            // Created before the native task writes here.
             System.IO.Directory.CreateDirectory("/storage/emulated/0/DCIM/Camera/");
             Debug.Log("StartExport : " + desFileName);
             FileName.text = fileTime.ToString() + ".mp4";
@@ -173,6 +172,7 @@ public class ExportView : MonoBehaviour
             string desFileName = "/storage/emulated/0/DCIM/Camera/" + fileTime.ToString("yyyyMMdd_HHmmss") + ".jpg";
             // Items sharing a timestamp second get one gallery name, and the later copy overwrites
             // the earlier.
+            System.IO.Directory.CreateDirectory("/storage/emulated/0/DCIM/Camera/");
             System.IO.File.Copy(srcFileName, desFileName, true);
 
             m_CurrentPtr = System.UIntPtr.Zero;
