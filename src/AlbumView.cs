@@ -203,13 +203,13 @@ public class AlbumView : MonoBehaviour {
             if (isParse)
             {
 
-                // The match is by ID alone, so a local file marks any camera entry with the same
-                // ID as local, whatever its type.
-                SmallAlbumData data = List.Find(delegate (SmallAlbumData data1) { return data1.ID == _id; });
+                // The match is by ID and type, and a camera entry is local only if its own
+                // lowercase file is there.
+                SmallAlbumData data = List.Find(delegate (SmallAlbumData data1) { return data1.ID == _id && data1.Type == 0; });
 
                 if (data != null)
                 {
-                    data.IsLocal = true;
+                    data.IsLocal = IsLocalExisting(_id, 0);
              
                 }
                 else
@@ -251,11 +251,11 @@ public class AlbumView : MonoBehaviour {
             if (isParse)
             {
    
-                SmallAlbumData data = List.Find(delegate (SmallAlbumData data1) { return data1.ID == _id; });
+                SmallAlbumData data = List.Find(delegate (SmallAlbumData data1) { return data1.ID == _id && data1.Type == 1; });
 
                 if (data != null)
                 {
-                    data.IsLocal = true;
+                    data.IsLocal = IsLocalExisting(_id, 1);
 
                   
                 }
