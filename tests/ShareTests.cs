@@ -99,7 +99,8 @@ public class ShareTests : AppTest
         Assert.True(Shows(main.m_AlbumView));
     }
 
-    // The open sockets of this process: the server's listener, and the upload's connection while it lasts.
+    // The open sockets of this process: the server's listener, and the upload's connection while
+    // it lasts.
     static int Sockets()
     {
         return Directory.GetFiles("/proc/self/fd").Count(fd => new FileInfo(fd).LinkTarget?.StartsWith("socket:") == true);
