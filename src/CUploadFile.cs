@@ -126,7 +126,6 @@ class CUploadFile
                     // Stopped: the server still expects the rest of the file and sends no reply.
                     if (this.m_isStop != 0)
                     {
-                        this.m_Client.Close();
                         throw new OperationCanceledException();
                     }
        
