@@ -229,7 +229,7 @@ public class AlbumView : MonoBehaviour {
          }
 
         }
-        catch (System.Exception ecx)
+        catch (System.Exception)
         {
 
         }
@@ -275,7 +275,7 @@ public class AlbumView : MonoBehaviour {
         }
 
         }
-        catch (System.Exception ecx)
+        catch (System.Exception)
         {
 
         }

@@ -161,7 +161,7 @@ class CUploadFile
             }
            
         }
-        catch (Exception ecx)
+        catch (Exception)
         {
             this.m_State = -1;
           
