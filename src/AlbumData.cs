@@ -44,17 +44,13 @@ public class AlbumData : MonoBehaviour
     /// </summary>
     public static DateTime ConvertIntDateTime(uint d)
     {
-        DateTime startTime = DateTime.MinValue;
-        startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1)).AddSeconds(d);
-        return startTime;
+        return TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1)).AddSeconds(d);
 
     }
 
     public void UpdateData()
     {
-        DateTime Temp = ConvertIntDateTime(data.ID);
-
-        NameText.text = Temp.ToString();
+        NameText.text = ConvertIntDateTime(data.ID).ToString();
 
         if (data.Type == 0)
         {

@@ -80,11 +80,10 @@ class CUploadFile
     public void ThreadFn()
     {
       
-        FileStream fs = null;
         try
         {
             m_Rate = 0;
-            using (fs = new FileStream(this.m_FileName, FileMode.Open))
+            using (FileStream fs = new FileStream(this.m_FileName, FileMode.Open))
             {
                 this.m_Client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 this.m_Client.Connect(m_Address, m_Port); 
