@@ -116,7 +116,7 @@ public class AlbumView : MonoBehaviour {
 
     AlbumData CreateAlbumData()
     {
-        GameObject go = (GameObject)Instantiate(Template);
+        GameObject go = Instantiate(Template);
         // Clones are parented next to Template so they join the same layout, and the scale is
         // reset to one.
         go.transform.parent = Template.transform.parent;

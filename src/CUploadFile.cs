@@ -141,7 +141,7 @@ class CUploadFile
      
                     // The rate is scaled to millionths while sending, e.g. half sent gives 500000,
                     // but is set to 100 on success.
-                    m_Rate = (int)(((float)TotalSend / (float)fs.Length) * 1000000.0f);
+                    m_Rate = (int)(((float)TotalSend / fs.Length) * 1000000.0f);
 
                 }
 

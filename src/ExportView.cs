@@ -95,8 +95,8 @@ public class ExportView : MonoBehaviour
             }
             int uploadRate = m_UploadFile.GetRate();
 
-            this.ProgressRateSlider.value = (float)((uploadRate / 1000000.0f) * 50.0f) + bRate;
-            this.ProgressRateText.text = ((float)((uploadRate / 1000000.0f) * 50.0f) + bRate).ToString("f2") + "%";
+            this.ProgressRateSlider.value = (uploadRate / 1000000.0f) * 50.0f + bRate;
+            this.ProgressRateText.text = ((uploadRate / 1000000.0f) * 50.0f + bRate).ToString("f2") + "%";
             if (m_UploadFile.IsStop())
             {
                 // Overwritten per item, so OK opens only the last upload's value.
@@ -132,8 +132,8 @@ public class ExportView : MonoBehaviour
             {
                 int rate = CamAPI.GetExportTaskProgressRate(m_CurrentPtr);
 
-                this.ProgressRateSlider.value = (float)((rate / 1000000.0f) * 50.0f);
-                this.ProgressRateText.text = ((float)((rate / 1000000.0f) * 50.0f)).ToString("f2") + "%";
+                this.ProgressRateSlider.value = (rate / 1000000.0f) * 50.0f;
+                this.ProgressRateText.text = ((rate / 1000000.0f) * 50.0f).ToString("f2") + "%";
                 // Any state other than 2 ends polling; the upload path is rebuilt from the ID and
                 // must match the one built in StartExport.
                 if (CamAPI.GetExportTaskState(m_CurrentPtr) !=2)
