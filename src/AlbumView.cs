@@ -153,10 +153,10 @@ public class AlbumView : MonoBehaviour {
 
             // Album type 0 holds videos and type 1 holds photos, matching the Type field used
             // everywhere else.
-            int Count = CamAPI.UVC_GetAlbumCount(Main.m_pDevice, 0);
-            int Count2 = CamAPI.UVC_GetAlbumCount(Main.m_pDevice, 1);
+            int VideoCount = CamAPI.UVC_GetAlbumCount(Main.m_pDevice, 0);
+            int PhotoCount = CamAPI.UVC_GetAlbumCount(Main.m_pDevice, 1);
 
-            for (int i = 0; i < Count; i++)
+            for (int i = 0; i < VideoCount; i++)
             {
                 uint _ID = CamAPI.UVC_GetAlbumData(Main.m_pDevice, 0, i);
 
@@ -169,7 +169,7 @@ public class AlbumView : MonoBehaviour {
 
             }
 
-            for (int i = 0; i < Count2; i++)
+            for (int i = 0; i < PhotoCount; i++)
             {
                 uint _ID = CamAPI.UVC_GetAlbumData(Main.m_pDevice, 1, i);
 

@@ -88,15 +88,15 @@ public class ExportView : MonoBehaviour
 
             // Export fills 0–50 and upload adds the rest on top of a base of 50 for a video or 5
             // for a panorama. Example: rate 500000 gives 25 + 50 = 75.00%.
-            float bRate = 50.0f;
+            float baseRate = 50.0f;
             if (data.Type == 1)
             {
-                bRate = 5.0f;
+                baseRate = 5.0f;
             }
             int uploadRate = m_UploadFile.GetRate();
 
-            this.ProgressRateSlider.value = (uploadRate / 1000000.0f) * 50.0f + bRate;
-            this.ProgressRateText.text = ((uploadRate / 1000000.0f) * 50.0f + bRate).ToString("f2") + "%";
+            this.ProgressRateSlider.value = (uploadRate / 1000000.0f) * 50.0f + baseRate;
+            this.ProgressRateText.text = ((uploadRate / 1000000.0f) * 50.0f + baseRate).ToString("f2") + "%";
             if (m_UploadFile.IsStop())
             {
                 // Overwritten per item, so OK opens only the last upload's value.
