@@ -164,7 +164,7 @@ public class ExportView : MonoBehaviour
             Debug.Log("StartExport : " + desFileName);
             FileName.text = fileTime.ToString() + ".mp4";
             // The first four CamData values are scaled by 0.24 and truncated by the int cast.
-            m_CurrentPtr = CamAPI.CreateExportTask( (int)(Main.CamData[0]* 0.24f), (int)(Main.CamData[1] * 0.24f), (int)(Main.CamData[2] * 0.24f), (int)(Main.CamData[3] * 0.24f), _SmallAlbumData.ID, 1920, desFileName);
+            m_CurrentPtr = CamAPI.CreateExportTask( (int)(Main.CamData[0]* 0.24f), (int)(Main.CamData[1] * 0.24f), (int)(Main.CamData[2] * 0.24f), (int)(Main.CamData[3] * 0.24f), _SmallAlbumData.ID, VideoView.outWidth, desFileName);
         }
         else
         {
