@@ -65,14 +65,14 @@ public class FileVideoView : VideoView
     {
         OnPause();
 
-        List<SmallAlbumData> m_List = new List<SmallAlbumData>();
+        List<SmallAlbumData> list = new List<SmallAlbumData>();
         SmallAlbumData data = new SmallAlbumData();
         data.IsLocal = true;
         data.ID = VideoID;
         data.Type = 0;
-        m_List.Add(data);
+        list.Add(data);
 
-        Main.gMain.m_ExportView.Show(m_List, null);
+        Main.gMain.m_ExportView.Show(list, null);
     }
 
     public override void OnHide()

@@ -96,23 +96,23 @@ public class VideoView : ViewInterface
 
 			// Two floats per pixel for the RGFloat textures and one per pixel for the RFloat one:
 			// 1920*960*2 = 3,686,400 floats each for the XY buffers.
-			float[] m_Xy0Buffer = new float[mapWidth * mapHeight * 2];
-			float[] m_XyBuffer = new float[mapWidth * mapHeight * 2];
-			float[] m_ABuffer = new float[mapWidth * mapHeight];
+			float[] xy0Buffer = new float[mapWidth * mapHeight * 2];
+			float[] xyBuffer = new float[mapWidth * mapHeight * 2];
+			float[] aBuffer = new float[mapWidth * mapHeight];
 			// The arrays are pinned so native code can write to them and LoadRawTextureData can
 			// read them without the GC moving them in between.
-			var pinnedArray1 = System.Runtime.InteropServices.GCHandle.Alloc(m_XyBuffer, System.Runtime.InteropServices.GCHandleType.Pinned);
-			var pinnedArray2 = System.Runtime.InteropServices.GCHandle.Alloc(m_Xy0Buffer, System.Runtime.InteropServices.GCHandleType.Pinned);
-			var pinnedArray3 = System.Runtime.InteropServices.GCHandle.Alloc(m_ABuffer, System.Runtime.InteropServices.GCHandleType.Pinned);
-			IntPtr m_pXyBufferPtr = pinnedArray1.AddrOfPinnedObject();
-			IntPtr m_pXy0BufferPtr = pinnedArray2.AddrOfPinnedObject();
-			IntPtr m_pABufferPtr = pinnedArray3.AddrOfPinnedObject();
+			var pinnedArray1 = System.Runtime.InteropServices.GCHandle.Alloc(xyBuffer, System.Runtime.InteropServices.GCHandleType.Pinned);
+			var pinnedArray2 = System.Runtime.InteropServices.GCHandle.Alloc(xy0Buffer, System.Runtime.InteropServices.GCHandleType.Pinned);
+			var pinnedArray3 = System.Runtime.InteropServices.GCHandle.Alloc(aBuffer, System.Runtime.InteropServices.GCHandleType.Pinned);
+			IntPtr xyBufferPtr = pinnedArray1.AddrOfPinnedObject();
+			IntPtr xy0BufferPtr = pinnedArray2.AddrOfPinnedObject();
+			IntPtr aBufferPtr = pinnedArray3.AddrOfPinnedObject();
 			
-			CamAPI.Map_GenVideoMappingTexture(m_pMapData, m_pXyBufferPtr, m_pXy0BufferPtr, m_pABufferPtr);
+			CamAPI.Map_GenVideoMappingTexture(m_pMapData, xyBufferPtr, xy0BufferPtr, aBufferPtr);
 			// The byte counts match the formats: 8 bytes per RGFloat pixel and 4 per RFloat pixel.
-			m_MapTexture[0].LoadRawTextureData(m_pXyBufferPtr, mapWidth * mapHeight * 8);
-			m_MapTexture[1].LoadRawTextureData(m_pXy0BufferPtr, mapWidth * mapHeight * 8);
-			m_MapTexture[2].LoadRawTextureData(m_pABufferPtr, mapWidth * mapHeight * 4);
+			m_MapTexture[0].LoadRawTextureData(xyBufferPtr, mapWidth * mapHeight * 8);
+			m_MapTexture[1].LoadRawTextureData(xy0BufferPtr, mapWidth * mapHeight * 8);
+			m_MapTexture[2].LoadRawTextureData(aBufferPtr, mapWidth * mapHeight * 4);
 			m_MapTexture[0].Apply();
 			m_MapTexture[1].Apply();
 			m_MapTexture[2].Apply();
